@@ -1,0 +1,6 @@
+namespace StandardComponentEditor.Application.Domain;
+
+/// <summary>
+/// The name of a parameter's or variable's type.
+/// </summary>
+public record TypeName(string Value);

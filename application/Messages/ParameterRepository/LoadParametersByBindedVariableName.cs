@@ -1,0 +1,6 @@
+namespace StandardComponentEditor.Application.Messages.ParameterRepository;
+
+/// <summary>
+/// Asks for the parameters bound to this variable.
+/// </summary>
+public record LoadParametersByBindedVariableName(string BindedVariableName);

@@ -1,0 +1,6 @@
+namespace StandardComponentEditor.Application.Messages.ParameterRepository;
+
+/// <summary>
+/// Asks for the parameters with this value.
+/// </summary>
+public record LoadParametersByParameterValue(string Value);

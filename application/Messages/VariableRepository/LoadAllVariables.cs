@@ -1,0 +1,6 @@
+namespace StandardComponentEditor.Application.Messages.VariableRepository;
+
+/// <summary>
+/// Asks for all variables.
+/// </summary>
+public record LoadAllVariables;
