@@ -68,11 +68,11 @@ internal class ParameterSerializer : BaseAgent
         var ret = await _parameterRepository.Ask<IEnumerable<ParameterStoreModel>>(new LoadParametersByComponentId(command.ComponentId));
         var sm = ret ?? throw new InvalidOperationException();
 
-        // Null for a root path or a bare file name is skipped; an empty string for a bare name
-        // fails the Exists check, so guard it before creating.
+        // Null for a root path and an empty string for a bare file name are both skipped, so a
+        // file in the working folder is written without creating a folder.
         var directory = Path.GetDirectoryName(command.FileName);
 
-        if (directory is not null)
+        if (!string.IsNullOrEmpty(directory))
         {
             if (!Directory.Exists(directory))
             {
