@@ -37,13 +37,15 @@ public abstract class AgentTest : IDisposable
         new(new ParameterSnapshot(Guid.NewGuid(), componentId ?? ComponentId, visible, 1, 2, new TypeName("INT"), "Opening",
             "Opening", "Opening of the valve", null, 0, 0, 100, "Valve", "", false, [], value, false, fileName, 3));
 
-    internal static Variable NewVariable(string name, string typeName = "INT") =>
-        new(Guid.NewGuid(), new VariableName(name, "Main"), new TypeName(typeName));
+    internal static Variable NewVariable(string name) =>
+        new(Guid.NewGuid(), new VariableName(name, "Main"), new TypeName("INT"));
 
     internal async Task<string> ComponentName(Guid id) =>
         (await Components.Ask<Option<string>>(new LoadComponentNameByUniqueId(id))).Match(name => name, () => "none");
 
     internal Task<Parameter?> LoadParameter(Guid id) => Parameters.Ask<Parameter?>(new LoadParameterByUniqueId(id));
+
+    internal Task<Variable?> LoadVariable(Guid id) => Variables.Ask<Variable?>(new LoadVariableByUniqueId(id));
 
     internal async Task<Guid[]> LoadParameterIds(object question) =>
         (await Parameters.Ask<IEnumerable<Parameter>>(question)).Select(p => p.UniqueId).ToArray();

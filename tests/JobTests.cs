@@ -69,7 +69,7 @@ public class JobTests : AgentTest
         await Variables.Send(new UpdateVariableByUniqueId(limit.UniqueId, v => v ?? limit, Handler));
         await Variables.Send(new RemoveVariableByUniqueId(limit.UniqueId, Handler));
 
-        Assert.Equal(new TypeName("REAL"), (await Variables.Ask<Variable?>(new LoadVariableByUniqueId(speed.UniqueId)))?.TypeName);
+        Assert.Equal(new TypeName("REAL"), (await LoadVariable(speed.UniqueId))?.TypeName);
         Assert.Equal(
             new object[]
             {
@@ -86,7 +86,7 @@ public class JobTests : AgentTest
         await Variables.Send(new CreateVarible(speed, null));
         await Variables.Send(new CreateVarible(other, null));
 
-        Assert.Equal(speed.VariableName, (await Variables.Ask<Variable?>(new LoadVariableByUniqueId(speed.UniqueId)))?.VariableName);
+        Assert.Equal(speed.VariableName, (await LoadVariable(speed.UniqueId))?.VariableName);
         Assert.Equal(other.UniqueId, (await Variables.Ask<Variable?>(new LoadVariableByName("OTHER.speed")))?.UniqueId);
         Assert.Equal(new TypeName("REAL"), await Variables.Ask<TypeName?>(new LoadTypeNameByVariableName("other.SPEED")));
         Assert.Equal(2, (await Variables.Ask<IEnumerable<Variable>>(new LoadAllVariables())).Count());

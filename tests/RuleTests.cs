@@ -20,7 +20,7 @@ public class RuleTests : AgentTest
 
         Assert.Equal("Valve", await ComponentName(id));
         Assert.Equal(new ParameterValue("50"), (await LoadParameter(parameter.UniqueId))?.Value);
-        Assert.Equal(new TypeName("INT"), (await Variables.Ask<Variable?>(new LoadVariableByUniqueId(variable.UniqueId)))?.TypeName);
+        Assert.Equal(new TypeName("INT"), (await LoadVariable(variable.UniqueId))?.TypeName);
         Assert.Equal(3, Errors.Received.OfType<InvalidOperationException>().Count());
     }
 
@@ -33,7 +33,7 @@ public class RuleTests : AgentTest
 
         Assert.Equal("none", await ComponentName(unknown));
         Assert.Null(await LoadParameter(unknown));
-        Assert.Null(await Variables.Ask<Variable?>(new LoadVariableByUniqueId(unknown)));
+        Assert.Null(await LoadVariable(unknown));
         Assert.Null(await Variables.Ask<Variable?>(new LoadVariableByName("Main.Unknown")));
         Assert.Null(await Variables.Ask<TypeName?>(new LoadTypeNameByVariableName("Main.Unknown")));
         Assert.Empty(Handler.Received);
