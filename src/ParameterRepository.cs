@@ -161,11 +161,12 @@ internal class ParameterRepository :
             .Select(p => p.StoreModel).ToArray();
 
     /// <summary>
-    /// Not materialized, so the query runs over _parameters when the caller enumerates it.
+    /// Materialized on the agent's thread, so later changes to _parameters do not reach the
+    /// caller's enumeration.
     /// </summary>
     private IEnumerable<Parameter> HandleLoadParametersByParameterValue(LoadParametersByParameterValue c) =>
         _parameters.Values.Where(p => c.Value.Equals(p.Value, StringComparison.OrdinalIgnoreCase))
-            .Select(item => new Parameter(item.CreateParameterSnapshot()));
+            .Select(item => new Parameter(item.CreateParameterSnapshot())).ToArray();
 
     private IEnumerable<Parameter> HandleLoadVisibleParametersByComponentId(LoadVisibleParametersByComponentId c) =>
         _parameters.Values
@@ -174,11 +175,11 @@ internal class ParameterRepository :
             .Select(item => new Parameter(item.CreateParameterSnapshot())).ToArray();
 
     /// <summary>
-    /// Like the value lookup, this result is deferred and case-insensitive.
+    /// Like the value lookup, this result is materialized and case-insensitive.
     /// </summary>
     private IEnumerable<Parameter> HandleLoadParametersByBindedVariable(LoadParametersByBindedVariableName c) =>
         _parameters.Values.Where(p => c.BindedVariableName.Equals(p.BindedVariableName, StringComparison.OrdinalIgnoreCase))
-            .Select(item => new Parameter(item.CreateParameterSnapshot()));
+            .Select(item => new Parameter(item.CreateParameterSnapshot())).ToArray();
 
     private void HandleResetRepository(ResetRepository arg) => _parameters.Clear();
 

@@ -102,21 +102,21 @@ internal class VariableRepository : RepositoryAgent<Variable, Guid>
     }
 
     /// <summary>
-    /// Returns a lazy query, so enumerating after later changes reflects the dictionary at that
-    /// time.
+    /// Materialized on the agent's thread, so later changes to the dictionary do not reach the
+    /// caller's enumeration.
     /// </summary>
     private IEnumerable<string> HandleLoadAllVariableNames(LoadAllVariableNames c) =>
-        _variables.Values.Select(item => new VariableName(item.Name, item.ProgramName).FullName);
+        _variables.Values.Select(item => new VariableName(item.Name, item.ProgramName).FullName).ToArray();
 
     /// <summary>
     /// Returns bare names, not full names, for the matching program.
     /// </summary>
     private IEnumerable<string> HandleLoadVariableNamesByProgramName(LoadVariableNamesByProgramName c) =>
         _variables.Values.Where(pn => pn.ProgramName.Equals(c.ProgramName, StringComparison.OrdinalIgnoreCase))
-            .Select(item => item.Name);
+            .Select(item => item.Name).ToArray();
 
     private IEnumerable<Variable> HandleLoadAllVariables(LoadAllVariables c) =>
-        _variables.Values.Select(item => item.CreateVariable());
+        _variables.Values.Select(item => item.CreateVariable()).ToArray();
 
     private Variable? HandleLoadByUniqueId(LoadVariableByUniqueId c) =>
         _variables.Values.FirstOrDefault(item => item.UniqueId == c.VariableId)?.CreateVariable();

@@ -40,10 +40,14 @@ public class JobTests : AgentTest
             await LoadParameterIds(new LoadParametersByComponentId(ComponentId)));
         Assert.Equal([literal.UniqueId, bound.UniqueId],
             await LoadParameterIds(new LoadVisibleParametersByComponentId(ComponentId)));
-        Assert.Equal([bound.UniqueId], await LoadParameterIds(new LoadParametersByBindedVariableName("MAIN.speed")));
-        Assert.Equal([literal.UniqueId, otherComponents.UniqueId],
-            await LoadParameterIds(new LoadParametersByParameterValue("auto")));
+        var byBoundName = await Parameters.Ask<IEnumerable<Parameter>>(new LoadParametersByBindedVariableName("MAIN.speed"));
+        var byValue = await Parameters.Ask<IEnumerable<Parameter>>(new LoadParametersByParameterValue("auto"));
         Assert.Equal("valve.json", await Parameters.Ask<string?>(new LoadComponentFileNameByComponentId(ComponentId)));
+
+        // An answer read after a reset still holds what was stored when it was asked.
+        await Parameters.Ask<object?>(new ResetRepository());
+        Assert.Equal([bound.UniqueId], byBoundName.Select(p => p.UniqueId));
+        Assert.Equal([literal.UniqueId, otherComponents.UniqueId], byValue.Select(p => p.UniqueId));
     }
 
     [Fact]
@@ -89,9 +93,15 @@ public class JobTests : AgentTest
         Assert.Equal(speed.VariableName, (await LoadVariable(speed.UniqueId))?.VariableName);
         Assert.Equal(other.UniqueId, (await Variables.Ask<Variable?>(new LoadVariableByName("OTHER.speed")))?.UniqueId);
         Assert.Equal(new TypeName("REAL"), await Variables.Ask<TypeName?>(new LoadTypeNameByVariableName("other.SPEED")));
-        Assert.Equal(2, (await Variables.Ask<IEnumerable<Variable>>(new LoadAllVariables())).Count());
-        Assert.Equal(["Main.Speed", "Other.Speed"], await Variables.Ask<IEnumerable<string>>(new LoadAllVariableNames()));
-        Assert.Equal(["Speed"], await Variables.Ask<IEnumerable<string>>(new LoadVariableNamesByProgramName("main")));
+        var all = await Variables.Ask<IEnumerable<Variable>>(new LoadAllVariables());
+        var allNames = await Variables.Ask<IEnumerable<string>>(new LoadAllVariableNames());
+        var namesInMain = await Variables.Ask<IEnumerable<string>>(new LoadVariableNamesByProgramName("main"));
+
+        // An answer read after a reset still holds what was stored when it was asked.
+        await Variables.Ask<object?>(new ResetRepository());
+        Assert.Equal(2, all.Count());
+        Assert.Equal(["Main.Speed", "Other.Speed"], allNames);
+        Assert.Equal(["Speed"], namesInMain);
     }
 
     [Fact]
