@@ -44,14 +44,14 @@ internal class ParameterSerializer : BaseAgent
     private async Task HandleDeserialize(Deserialize command)
     {
         // A file whose JSON is the literal null deserializes to null and throws here.
-        var sm = JsonSerializer.Deserialize<IEnumerable<ParameterStoreModel>>(
-                     await File.ReadAllTextAsync(command.FileName), _options) ??
-                 throw new InvalidOperationException();
+        var storeModels = JsonSerializer.Deserialize<IEnumerable<ParameterStoreModel>>(
+                              await File.ReadAllTextAsync(command.FileName), _options) ??
+                          throw new InvalidOperationException();
 
         if (command.Sender is not null)
         {
             await command.Sender.Send(
-                new DeserializeResult(command.ComponentId, command.ComponentContent, sm.Select(
+                new DeserializeResult(command.ComponentId, command.ComponentContent, storeModels.Select(
                     storeModel => new DeserializedData
                     {
                         ChannelId = storeModel.ChannelId,
@@ -65,8 +65,8 @@ internal class ParameterSerializer : BaseAgent
 
     private async Task HandleSerialize(Serialize command)
     {
-        var ret = await _parameterRepository.Ask<IEnumerable<ParameterStoreModel>>(new LoadParametersByComponentId(command.ComponentId));
-        var sm = ret ?? throw new InvalidOperationException();
+        var storeModels = await _parameterRepository.Ask<IEnumerable<ParameterStoreModel>>(new LoadParametersByComponentId(command.ComponentId)) ??
+                          throw new InvalidOperationException();
 
         // Null for a root path and an empty string for a bare file name are both skipped, so a
         // file in the working folder is written without creating a folder.
@@ -81,7 +81,7 @@ internal class ParameterSerializer : BaseAgent
         }
 
         // The file is overwritten whole, and only after the directory exists.
-        await File.WriteAllTextAsync(command.FileName, JsonSerializer.Serialize(sm, _options));
+        await File.WriteAllTextAsync(command.FileName, JsonSerializer.Serialize(storeModels, _options));
 
         if (command.Sender is not null)
         {
