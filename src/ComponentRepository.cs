@@ -43,11 +43,11 @@ public class ComponentRepository :
     /// </summary>
     private Option<string> Handle(LoadComponentNameByUniqueId c)
     {
-        if (!_components.TryGetValue(c.UniqueId, out var cs))
+        if (!_components.TryGetValue(c.UniqueId, out var snapshot))
         {
             return Prelude.None;
         }
 
-        return cs.Name;
+        return snapshot.Name;
     }
 }

@@ -70,16 +70,16 @@ internal class VariableRepository : RepositoryAgent<Variable, Guid>
     {
         // Matches the full name case-insensitively; with duplicate names the first enumerated
         // record wins.
-        var v =
+        var storeModel =
             _variables.Values.FirstOrDefault(item =>
                 new VariableName(item.Name, item.ProgramName).FullName.Equals(c.VariableName,
                     StringComparison.OrdinalIgnoreCase));
-        if (v is null)
+        if (storeModel is null)
         {
             return null;
         }
 
-        return new TypeName(v.TypeName);
+        return new TypeName(storeModel.TypeName);
     }
 
     private void HandleResetVariableRepository(ResetRepository arg)
@@ -89,16 +89,16 @@ internal class VariableRepository : RepositoryAgent<Variable, Guid>
 
     private Variable? HandleLoadVariableByName(LoadVariableByName c)
     {
-        var v =
+        var storeModel =
             _variables.Values.FirstOrDefault(item =>
                 new VariableName(item.Name, item.ProgramName).FullName.Equals(c.Name,
                     StringComparison.OrdinalIgnoreCase));
-        if (v is null)
+        if (storeModel is null)
         {
             return null;
         }
 
-        return v.CreateVariable();
+        return storeModel.CreateVariable();
     }
 
     /// <summary>
@@ -112,7 +112,7 @@ internal class VariableRepository : RepositoryAgent<Variable, Guid>
     /// Returns bare names, not full names, for the matching program.
     /// </summary>
     private IEnumerable<string> HandleLoadVariableNamesByProgramName(LoadVariableNamesByProgramName c) =>
-        _variables.Values.Where(pn => pn.ProgramName.Equals(c.ProgramName, StringComparison.OrdinalIgnoreCase))
+        _variables.Values.Where(item => item.ProgramName.Equals(c.ProgramName, StringComparison.OrdinalIgnoreCase))
             .Select(item => item.Name).ToArray();
 
     private IEnumerable<Variable> HandleLoadAllVariables(LoadAllVariables c) =>
@@ -124,13 +124,13 @@ internal class VariableRepository : RepositoryAgent<Variable, Guid>
     private void HandleRemoveVariableByUniqueId(RemoveVariableByUniqueId c)
     {
         // The record is read before removal so the event can still carry its name.
-        var v = _variables.Values.FirstOrDefault(item => item.UniqueId == c.UniqueId);
+        var storeModel = _variables.Values.FirstOrDefault(item => item.UniqueId == c.UniqueId);
         _variables.Remove(c.UniqueId);
         // Removing an unknown id sends no event; the send is not awaited.
-        if (v?.Name is not null)
+        if (storeModel?.Name is not null)
         {
             c.Handler?.Send(
-                new VariableRemoved(new VariableName(v.Name, v.ProgramName)));
+                new VariableRemoved(new VariableName(storeModel.Name, storeModel.ProgramName)));
         }
     }
 }
